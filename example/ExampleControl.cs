@@ -81,7 +81,7 @@ namespace PanelExample
 		/// <summary>
 		/// Adds the properties "Symbol" and "Point".
 		/// </summary>
-		public virtual bool Serialize(SerializationComponent serializationComponent)
+		public bool Serialize(SerializationComponent serializationComponent)
 		{
 			serializationComponent.Properties.Add(new SerializationProperty("Symbol", m_Symbol));
 			InstanceDescriptor point = new InstanceDescriptor(typeof(Point).GetConstructor(new Type[] { typeof(int), typeof(int) }), new object[] { m_Point.X, m_Point.Y });
