@@ -33,20 +33,9 @@ namespace PanelExample
 			if (!File.Exists(file))
 			{
 				Console.WriteLine("1. New panel saved to " + file);
-				DesignSurface surface = new DesignSurface();
-				surface.BeginLoad(typeof(ExamplePanel));
-				IDesignerHost host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
-				ExamplePanel newPanel = (ExamplePanel)host.RootComponent;
-				newPanel.Name = "ExamplePanel1";
-				newPanel.PanelName = "Example panel";
-				newPanel.Size = new Size(400, 300);
-				newPanel.PanelList = "1;2;a.xvp;b.xvp";
-				AddControl(host, newPanel, "lamp", new Point(10, 20), new Size(120, 30), "LampOn", new Point(3, 4));
-				AddControl(host, newPanel, "switch", new Point(10, 80), new Size(100, 40), "SwitchOff", new Point(5, 6));
 				errors = new List<GeneralError>();
-				Console.WriteLine("   result: " + PanelSerializer.Serialize(newPanel, file, ref errors));
+				Console.WriteLine("   result: " + SaveNewPanel(typeof(ExamplePanel), file, ref errors));
 				PrintErrors(errors);
-				surface.Dispose();
 			}
 
 			Console.WriteLine("2. Loaded at run time from " + file);
@@ -87,6 +76,30 @@ namespace PanelExample
 			Console.WriteLine("   panels: " + string.Join(", ", refPanels));
 			PrintErrors(errors);
 			return 0;
+		}
+
+		/// <summary>
+		/// Makes a new panel of the type with two controls in a designer host and saves it.
+		/// </summary>
+		/// <param name="panelType">ExamplePanel or a class derived from it.</param>
+		/// <param name="file">The panel file to write.</param>
+		/// <param name="errors">Receives the errors of PanelSerializer.Serialize.</param>
+		/// <returns>What PanelSerializer.Serialize returns.</returns>
+		public static bool SaveNewPanel(Type panelType, string file, ref IList<GeneralError> errors)
+		{
+			using (DesignSurface surface = new DesignSurface())
+			{
+				surface.BeginLoad(panelType);
+				IDesignerHost host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+				ExamplePanel panel = (ExamplePanel)host.RootComponent;
+				panel.Name = "ExamplePanel1";
+				panel.PanelName = "Example panel";
+				panel.Size = new Size(400, 300);
+				panel.PanelList = "1;2;a.xvp;b.xvp";
+				AddControl(host, panel, "lamp", new Point(10, 20), new Size(120, 30), "LampOn", new Point(3, 4));
+				AddControl(host, panel, "switch", new Point(10, 80), new Size(100, 40), "SwitchOff", new Point(5, 6));
+				return PanelSerializer.Serialize(panel, file, ref errors);
+			}
 		}
 
 		/// <summary>

@@ -22,15 +22,15 @@ namespace Vector.CANalyzer.Panels.Serializer.Tests
 			string path = PanelFiles.NewPath("panel.xvp");
 			IList<GeneralError> errors = new List<GeneralError>();
 
-			Assert.True(PanelFiles.Save(typeof(ExamplePanel), path, ref errors));
+			Assert.True(Program.SaveNewPanel(typeof(ExamplePanel), path, ref errors));
 
 			Assert.Empty(errors);
 			XmlDocument document = new XmlDocument();
 			document.Load(path);
 			XmlElement panel = (XmlElement)document.SelectSingleNode("/Panel/Object");
 			Assert.Equal(typeof(ExamplePanel).AssemblyQualifiedName, panel.GetAttribute("Type"));
-			Assert.Equal("panel1", panel.GetAttribute("Name"));
-			Assert.Equal("Panel one", panel.GetAttribute("ControlName"));
+			Assert.Equal("ExamplePanel1", panel.GetAttribute("Name"));
+			Assert.Equal("Example panel", panel.GetAttribute("ControlName"));
 			Assert.Equal("Controls", panel.GetAttribute("Children"));
 			Assert.Equal("400, 300", panel.SelectSingleNode("Property[@Name='Size']").InnerText);
 			Assert.Equal("1;2;a.xvp;b.xvp", panel.SelectSingleNode("Property[@Name='PanelList']").InnerText);
@@ -55,8 +55,8 @@ namespace Vector.CANalyzer.Panels.Serializer.Tests
 			ExamplePanel panel = (ExamplePanel)PanelSerializer.Deserialize(path, ref errors);
 
 			Assert.Empty(errors);
-			Assert.Equal("panel1", panel.Name);
-			Assert.Equal("Panel one", panel.PanelName);
+			Assert.Equal("ExamplePanel1", panel.Name);
+			Assert.Equal("Example panel", panel.PanelName);
 			Assert.Equal(path, panel.PanelFile);
 			Assert.Equal(new Size(400, 300), panel.Size);
 			Assert.Equal("1;2;a.xvp;b.xvp", panel.PanelList);
@@ -90,8 +90,8 @@ namespace Vector.CANalyzer.Panels.Serializer.Tests
 
 				Assert.Empty(loader.Errors);
 				Assert.Equal(3, host.Container.Components.Count);
-				Assert.IsType<ExamplePanel>(host.Container.Components["panel1"]);
-				Assert.Same(host.RootComponent, host.Container.Components["panel1"]);
+				Assert.IsType<ExamplePanel>(host.Container.Components["ExamplePanel1"]);
+				Assert.Same(host.RootComponent, host.Container.Components["ExamplePanel1"]);
 				Assert.IsType<ExampleControl>(host.Container.Components["lamp"]);
 				Assert.IsType<ExampleControl>(host.Container.Components["switch"]);
 				Assert.True(PanelSerializer.Serialize((IPanel)host.RootComponent, savedPath, ref errors));

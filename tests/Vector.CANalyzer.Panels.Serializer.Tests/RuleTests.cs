@@ -101,7 +101,7 @@ namespace Vector.CANalyzer.Panels.Serializer.Tests
 			string path = PanelFiles.NewPath("panel.xvp");
 			IList<GeneralError> errors = new List<GeneralError>();
 
-			PanelFiles.Save(typeof(DoubledPanel), path, ref errors);
+			Program.SaveNewPanel(typeof(DoubledPanel), path, ref errors);
 
 			XmlDocument document = new XmlDocument();
 			document.Load(path);
