@@ -1262,7 +1262,7 @@ namespace Vector.CANalyzer.Panels
 				else if (type.IsSerializable)
 				{
 					byte[] data = Convert.FromBase64String(element.InnerText);
-					deserializedValue = DeserializeMemoryStream(data);
+					deserializedValue = DeserializeMemoryStream(data, type);
 					break;
 				}
 				else
@@ -1289,6 +1289,8 @@ namespace Vector.CANalyzer.Panels
 				// Deserialize MemberInfo
 				byte[] data = Convert.FromBase64String(instanceString);
 				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter binaryFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				binaryFormatter.Binder = new AllowedTypesBinder(typeof(MemberInfo).Assembly.GetType("System.Reflection.MemberInfoSerializationHolder"),
+					typeof(MemberInfo).Assembly.GetType("System.UnitySerializationHolder"), typeof(Type), typeof(Type[]));	// Only a serialized MemberInfo may be read
 				MemoryStream memoryStream = new MemoryStream(data);
 				MemberInfo memberInfo = (MemberInfo)binaryFormatter.Deserialize(memoryStream);
 				memoryStream.Close();
@@ -1367,12 +1369,50 @@ namespace Vector.CANalyzer.Panels
         /// Deserializes a memory stream.
         /// </summary>
         /// <param name="data">Data byte array</param>
+        /// <param name="type">The only type that the data may hold</param>
         /// <returns>The deserialized object.</returns>
-		private object DeserializeMemoryStream(byte[] data)
+		private object DeserializeMemoryStream(byte[] data, Type type)
 		{
 			System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+			formatter.Binder = new AllowedTypesBinder(type);
 			MemoryStream stream = new MemoryStream(data);
 			return formatter.Deserialize(stream);
+		}
+
+		/// <summary>
+		/// Binds only the given types and refuses every other type that binary data names.
+		/// </summary>
+		private class AllowedTypesBinder : System.Runtime.Serialization.SerializationBinder
+		{
+			private Type[] m_AllowedTypes;														// The types that may be read
+
+			/// <summary>
+			/// Constructor with the types that may be read.
+			/// </summary>
+			/// <param name="allowedTypes">The types that may be read</param>
+			public AllowedTypesBinder(params Type[] allowedTypes)
+			{
+				m_AllowedTypes = allowedTypes;
+			}
+
+			/// <summary>
+			/// Returns the allowed type of the given name.
+			/// </summary>
+			/// <param name="assemblyName">Assembly name</param>
+			/// <param name="typeName">Type name</param>
+			/// <returns>The allowed type; for any other type a SerializationException is thrown.</returns>
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				string assemblySimpleName = new AssemblyName(assemblyName).Name;
+				foreach (Type type in m_AllowedTypes)
+				{
+					if (type.FullName == typeName && type.Assembly.GetName().Name == assemblySimpleName)
+					{
+						return type;
+					}
+				}
+				throw new System.Runtime.Serialization.SerializationException(string.Format("The type '{0}, {1}' may not be read.", typeName, assemblyName));
+			}
 		}
 
 

@@ -1,7 +1,12 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using System.Xml;
 using PanelExample;
@@ -29,6 +34,21 @@ namespace Vector.CANalyzer.Panels.Serializer.Tests
 		public DoubledPanel()
 		{
 			ScaleFactor = new SizeF(2, 2);
+		}
+	}
+
+	/// <summary>
+	/// A serializable class that notes when binary data creates it.
+	/// </summary>
+	[Serializable]
+	public class NotedObject
+	{
+		public static bool Created = false;
+
+		[OnDeserialized]
+		private void OnDeserialized(StreamingContext context)
+		{
+			Created = true;
 		}
 	}
 
@@ -93,6 +113,31 @@ namespace Vector.CANalyzer.Panels.Serializer.Tests
 			Assert.Same(lamp, error.Control);
 			Assert.Equal("lamp control", error.ControlName);
 			Assert.Equal(message, error.Message);
+		}
+
+		[Fact]
+		public void BinaryDataOfAnotherTypeIsNotRead()
+		{
+			string noted = Binary(new NotedObject());
+			string entryConstructor = Binary(typeof(DictionaryEntry).GetConstructor(new Type[] { typeof(object), typeof(object) }));
+			string type = "Type=\"" + typeof(ExampleControl).AssemblyQualifiedName + "\"";
+			string path = PanelFiles.WritePanel(
+				"<Object " + type + " Name=\"lamp\"><Property Name=\"Point\" Member=\"" + noted + "\"/></Object>" +
+				"<Object " + type + " Name=\"switch\"><Property Name=\"Point\" Member=\"" + entryConstructor + "\"><Argument>" + noted + "</Argument><Argument>" + noted + "</Argument></Property></Object>");
+			IList<GeneralError> errors = new List<GeneralError>();
+
+			PanelSerializer.Deserialize(path, ref errors);
+
+			Assert.False(NotedObject.Created);
+			Assert.Equal(new[] { "lamp", "switch" }, errors.Cast<SerializationControlError>().Select(error => error.ControlName));
+			Assert.All(errors, error => Assert.Equal("A property held as an instance descriptor could not be read.", error.Message));
+		}
+
+		private static string Binary(object value)
+		{
+			MemoryStream stream = new MemoryStream();
+			new BinaryFormatter().Serialize(stream, value);
+			return Convert.ToBase64String(stream.ToArray());
 		}
 
 		[Fact]
