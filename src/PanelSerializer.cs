@@ -91,10 +91,10 @@ namespace Vector.CANalyzer.Panels
 		{
 			try
 			{
-				XmlDocument m_Document = new XmlDocument();
-				m_Document.Load(filePath);
+				XmlDocument document = new XmlDocument();
+				document.Load(filePath);
 
-				XmlNodeList lst = m_Document.SelectNodes("//Property[@Name='PanelList']");	// Get the panel list node
+				XmlNodeList lst = document.SelectNodes("//Property[@Name='PanelList']");	// Get the panel list node
 				foreach (XmlNode node in lst)
 				{																			// There should be only one node
 					GetAllReferencedPanelsFromString(node.InnerText, ref refPanels);		// Get all panel paths which are set in older versions of panel (without information where the .dll file is located)
@@ -337,13 +337,13 @@ namespace Vector.CANalyzer.Panels
 
 					int height = control.Height;
 					int width = control.Width;
-					IPanelControl cANControl = control as IPanelControl;
-					if ((cANControl != null && cANControl.IsHeightScalable) || 
+					IPanelControl canControl = control as IPanelControl;
+					if ((canControl != null && canControl.IsHeightScalable) || 
 						control is IPanel)												// Unscaled size shall be saved
 					{
 						height = (int)Math.Round(control.Height / scaleFactor.Height);
 					}
-					if (cANControl != null || 
+					if (canControl != null || 
 						control is IPanel)												// Unscaled size shall be saved
 					{
 						width = (int)Math.Round(control.Width / scaleFactor.Width);
@@ -1064,10 +1064,10 @@ namespace Vector.CANalyzer.Panels
 				{
 					SetSizeAndLocation(serializationComponent, control, isPanel);
 
-					IPanelControl cANControl = control as IPanelControl;
-					if (cANControl != null)									
+					IPanelControl canControl = control as IPanelControl;
+					if (canControl != null)									
 					{	// Scale control after location and size are already set but before serializing properties
-						cANControl.ScaleControl();
+						canControl.ScaleControl();
 					}
 
 					ISerializableControl serializableControl = control as ISerializableControl;
