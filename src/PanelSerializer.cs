@@ -426,8 +426,7 @@ namespace Vector.CANalyzer.Panels
 			if(name == null || value == null || name == String.Empty)
 				return null;
 			
-			XmlNode node = null;
-			node = CreateNode("Property", "Name", name);
+			XmlNode node = CreateNode("Property", "Name", name);
 			if (node != null)
 			{
 				node.InnerText = value;
@@ -607,9 +606,7 @@ namespace Vector.CANalyzer.Panels
 		private IPanel RuntimeParser(ref IList<GeneralError> errors, bool getOnlyReferencedFiles, 
 									 ref List<string> refFiles, ref List<string> refPanels)
 		{
-			IPanel panel = null;
-			panel = CommonParser(ref errors, getOnlyReferencedFiles, ref refFiles, ref refPanels);
-			return panel;
+			return CommonParser(ref errors, getOnlyReferencedFiles, ref refFiles, ref refPanels);
 		}
 
 		/// <summary>
@@ -1091,8 +1088,7 @@ namespace Vector.CANalyzer.Panels
 					object[] args = new object[] { serializationComponent, panelPath, refFiles, refPanels }; 
 					try
 					{
-						MemberInfo[] members = null;
-						members = controlClassType.FindMembers(MemberTypes.Method, 
+						MemberInfo[] members = controlClassType.FindMembers(MemberTypes.Method, 
 							BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy, 
 							Type.FilterName, "GetReferencedFiles");
 						if (members.Length > 0)
