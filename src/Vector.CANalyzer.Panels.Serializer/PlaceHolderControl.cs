@@ -18,18 +18,18 @@ namespace Vector.CANalyzer.Panels
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        private string _ControlName = "";
+        private string mControlName = "";
         [ReadOnly(true)]
         public string ControlName
         {
             get
             {
-                return _ControlName;
+                return mControlName;
             }
 
             set
             {
-                _ControlName = value;
+                mControlName = value;
                 Text = value;
             }
         }
@@ -119,12 +119,12 @@ namespace Vector.CANalyzer.Panels
             // Push serialization properties to the serializer
             if (mSerializationComponent != null)
             {
-                SerializationProperties SerializationProperties = mSerializationComponent.Properties;
-                SerializationProperties newproperties = serializationComponent.Properties;
+                SerializationProperties savedProperties = mSerializationComponent.Properties;
+                SerializationProperties newProperties = serializationComponent.Properties;
 
-                foreach (SerializationProperty Property in SerializationProperties)
+                foreach (SerializationProperty property in savedProperties)
                 {
-                    newproperties.Add(Property);
+                    newProperties.Add(property);
                 }
             }
 
